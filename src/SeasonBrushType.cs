@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// soyBrush is the first member, so it is the default value.
+/// </summary>
+public enum SeasonBrushType
+{
+    soyBrush,
+    saltBrush,
+    pepperBrush
+}

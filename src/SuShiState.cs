@@ -1,0 +1,9 @@
+/// <summary>
+/// empty is the first member, so it is the default value.
+/// </summary>
+public enum SuShiState
+{
+    empty,
+    fill,
+    cucumber
+}

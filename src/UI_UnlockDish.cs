@@ -1,0 +1,35 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class UI_UnlockDish:Singleton<UI_UnlockDish> {
+	public GameObject objMain;
+	public Text textInfo;
+	private Dish curDish;
+	AndroidJavaObject ajc;
+
+	// Use this for initialization
+	void Start () {
+		AndroidJavaClass ajcUnity= new AndroidJavaClass ("com.unity3d.player.UnityPlayer");
+		ajc= ajcUnity.GetStatic<AndroidJavaObject> ("currentActivity");	
+	}
+
+	//展示选择界面
+	public void Show(Dish dish){
+		curDish = dish;
+		textInfo.text = "是否观看免费视频解锁"+ curDish.name + "？";
+		objMain.SetActive (true);
+		// Pauses the game; Cancle hides the panel but does not reset timeScale.
+		Time.timeScale = 0;
+	}
+
+	//确认解锁
+	public void Confirm(){
+		
+	}
+
+	//取消关闭
+	public void Cancle(){
+		objMain.SetActive (false);
+	}
+
+}
