@@ -3,16 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-[System.Serializable]
-public class CookPhaseData
-{
-    public float addTime;
-    public float keepTime;
-    public Vector2 destPos;
-    public GameObject prefObj;//味料动画
-}
-
-
 public class CookShow : Singleton<CookShow>
 {
     public float totalCookTime = 30;

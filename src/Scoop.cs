@@ -1,16 +1,6 @@
 using UnityEngine;
 using DragonBones;
 
-public enum ScoopState{
-	wait ,
-	moving ,
-	moveToDest ,
-	moveToDefaultPos,
-	moveToDest2 ,
-	cucumber,
-	disable,
-}
-
 /// <summary>
 /// The drag-and-drop scoop. Manager.toDest counts scoop steps: odd values target "目的地", even ones
 /// "目的地2", and each finished scoop animation adds one.

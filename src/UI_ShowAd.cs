@@ -30,14 +30,14 @@ public class UI_ShowAd : Singleton<UI_ShowAd> {
 	void Update () {
 	}
 
-	public void Show(bool isDelay){
+	public void Show(bool hideNewGame = false){
 		if (!isShowAd) {
 			Debug.Log ("已禁止广告");
 			return;
 		}
 
 		Debug.Log ("这里弹出广告");
-		if(isDelay){
+		if(hideNewGame){
 			// The date string is parsed on every delayed call; delayed ads stay off until the
 			// local clock passes it.
 			DateTime starttime2 = Convert.ToDateTime(strDateTime);

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// The restaurant's on-screen UI.
+/// </summary>
+public class GameUI : Singleton<GameUI>
+{
+}
