@@ -202,7 +202,7 @@ namespace UnityEngine
                 IEnumerator e = r as IEnumerator;
                 if (e != null) mb.StartCoroutine(e);
             }
-            catch (TargetInvocationException ex) { Error(mb.GetType().Name + "." + name + ": " + ex.InnerException); }
+            catch (TargetInvocationException ex) { Error(mb.gameObject.name + " " + mb.GetType().Name + "." + name + ": " + ex.InnerException); }
             return true;
         }
 
