@@ -48,8 +48,8 @@ public class UI_RewardVideo : Singleton<UI_RewardVideo> {
 	//奖励并且解锁
 	public void RewardAndUnlock()
 	{
-		// Needs curDishName from a Show call; Close resets it to empty, so this must run before
-		// Close.
+		// Needs curDishName from a Show call; it stays set after Close, as the reward comes back once the
+		// panel has closed.
 		var dish = DataManager.Instance.GetDishData(curDishName);
 		dish.isLock = false;
 		DataManager.Instance.UpdateDishData(dish);
@@ -59,7 +59,6 @@ public class UI_RewardVideo : Singleton<UI_RewardVideo> {
 
 	public void Close()
 	{
-		curDishName = string.Empty;
 		objMain.SetActive (false);
 	}
 

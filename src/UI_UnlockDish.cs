@@ -24,7 +24,9 @@ public class UI_UnlockDish:Singleton<UI_UnlockDish> {
 
 	//确认解锁
 	public void Confirm(){
-		
+		ajc.Call ("ShowOppoRewardVideoAD");
+		Time.timeScale = 1;
+		Cancle ();
 	}
 
 	//取消关闭
