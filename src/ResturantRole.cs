@@ -278,7 +278,7 @@ public class ResturantRole : Singleton<ResturantRole>
         // Share of the allowed time used; 0.8 or less pays 3 coins, up to 1 pays 2, slower pays 1
         // with a bad face.
         float proportion = gameData.makeTime / gameData.allTime;
-        if (proportion <= 0.8)//做菜时间小于时间的0.8
+        if (proportion <= 0.8f)//做菜时间小于时间的0.8
         {
             gold = 3;
             roleEat.animation.Play("Delicious",1);
