@@ -36,7 +36,7 @@ namespace DragonBones
         public void AddEventListener(string type, ListenerDelegate<EventObject> listener)
         {
             ListenerDelegate<EventObject> listeners;
-            if (!_listeners.TryGetValue(type, out listeners))
+            if (!_listeners.TryGetValue(type, out listeners) || listeners == null)
             {
                 _listeners[type] = listener;
             }
