@@ -150,6 +150,7 @@ public class CookShow : Singleton<CookShow>
     {
         yield return new WaitForSeconds(seconds);
         Debug.Log("动画播放完毕，开始控制火候点");
+        Singleton<FirePointMove>.Instance.Except(cookPhaseData[curPhaseIndex]);
         listCookFood.Remove(cookFood);
         cookFood.FinishedAdd();
         // Past the last phase the index is stepped back and IsTheLastCookItem is set, so later

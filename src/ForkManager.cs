@@ -76,6 +76,7 @@ public class ForkManager : Singleton<ForkManager>
             // Roasting begins only after the last fork is placed.
             if(curMoveForkIndex >= roastContainers.Length)
             {
+                Singleton<RoastFire>.Instance.Play();
                 Singleton<SeasonBrushManager>.Instance.InitBrush(SeasonBrushType.soyBrush);
                 Singleton<RoastTips>.Instance.ShowTips(0);
                 Singleton<SushiMakeTimer>.Instance.StartTimer();

@@ -92,6 +92,7 @@ public class Mincer : Singleton<Mincer> {
                         {
                             curAnimationState = mincerBone.animation.Play("Idle", 0);
                             mincerState = MincerState.idle;
+                            return;
                         }
                             
                     }
@@ -118,6 +119,7 @@ public class Mincer : Singleton<Mincer> {
                         {
                             curAnimationState = mincerBone.animation.Play("Idle", 0);
                             mincerState = MincerState.idle;
+                            return;
                         }
                             
                     }
