@@ -87,7 +87,6 @@ namespace UnityEngine
         public Vector2 velocity;
         public float gravityScale = 1f;
         public float mass = 1f;
-        public float angularVelocity;
         public bool isKinematic;
         public RigidbodyConstraints2D constraints;
         bool moving;

@@ -54,7 +54,7 @@ namespace UnityEngine
     {
         public Sprite sprite;
         public Color color = Color.white;
-        public bool flipX, flipY;
+        public bool flipX;
     }
 
     public class LineRenderer : Renderer
@@ -66,7 +66,6 @@ namespace UnityEngine
             set { while (points.Count < value) points.Add(Vector3.zero); if (points.Count > value) points.RemoveRange(value, points.Count - value); }
         }
         public void SetPosition(int index, Vector3 position) { points[index] = position; }
-        public Vector3 GetPosition(int index) { return points[index]; }
     }
 
     public class ParticleSystem : Component
@@ -86,7 +85,6 @@ namespace UnityEngine
         public bool GetBool(string name) { object v; return values.TryGetValue(name, out v) && (bool)v; }
         public void SetFloat(string name, float value) { values[name] = value; }
         public float GetFloat(string name) { object v; return values.TryGetValue(name, out v) ? (float)v : 0f; }
-        public void SetTrigger(string name) { values[name] = true; }
     }
 
     public struct CombineInstance { }
@@ -105,8 +103,6 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public bool loop;
-        public float volume = 1f;
-        public bool mute;
         public bool isPlaying { get; private set; }
         public readonly List<AudioClip> played = new List<AudioClip>();
         public void Play() { isPlaying = clip != null; if (clip != null) played.Add(clip); }

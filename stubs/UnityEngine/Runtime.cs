@@ -9,10 +9,8 @@ namespace UnityEngine
         public static float timeScale = 1f;
         public static float fixedDeltaTime = Host.FrameTime;
         public static float deltaTime { get; private set; }
-        public static float unscaledDeltaTime { get { return Host.FrameTime; } }
         public static float time { get; private set; }
         public static float unscaledTime { get; private set; }
-        public static int frameCount { get { return Host.Frame; } }
 
         internal static void Advance()
         {
@@ -58,7 +56,6 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float orthographicSize = 5.4f;
-        public bool orthographic = true;
         public float nearClipPlane = 0.3f;
 
         /// <summary>The first active camera tagged MainCamera.</summary>
@@ -111,8 +108,6 @@ namespace UnityEngine
             Host.Log.Add(s);
             Console.WriteLine(s);
         }
-        public static void LogWarning(object message) { Log(message); }
-        public static void LogError(object message) { Host.Error(message == null ? "Null" : message.ToString()); }
     }
 
     /// <summary>Kept in memory for the life of the process, as the device keeps them between starts.</summary>
@@ -130,7 +125,6 @@ namespace UnityEngine
         public static void SetString(string key, string value) { prefs[key] = value; }
         public static string GetString(string key) { return GetString(key, ""); }
         public static string GetString(string key, string defaultValue) { object v; return prefs.TryGetValue(key, out v) && v is string ? (string)v : defaultValue; }
-        public static void DeleteKey(string key) { prefs.Remove(key); }
         public static void DeleteAll() { prefs.Clear(); }
         public static void Save() { }
     }

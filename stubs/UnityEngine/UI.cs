@@ -11,7 +11,6 @@ namespace UnityEngine.UI
     public class Image : Graphic
     {
         public Sprite sprite;
-        public float fillAmount = 1f;
         public void SetNativeSize() { }
     }
 
@@ -22,7 +21,6 @@ namespace UnityEngine.UI
 
     public class Button : Behaviour
     {
-        public bool interactable = true;
     }
 }
 
