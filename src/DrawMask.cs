@@ -1,12 +1,13 @@
 using UnityEngine;
 
 /// <summary>
-/// Draws the brushed rice: while enabled, leaves a mark where the brush is each frame.
+/// Draws the brushed rice: while enabled, leaves a mark wherever the brush moves to.
 /// </summary>
 public class DrawMask : Singleton<DrawMask>
 {
     public GameObject prefMask;
     bool isAble;
+    Vector3 lastPos;
 
     void Update()
     {
@@ -14,9 +15,15 @@ public class DrawMask : Singleton<DrawMask>
         {
             return;
         }
+        Vector3 brushPos = Singleton<BrushColliderManager>.Instance.objBrush.transform.position;
+        if (brushPos == lastPos)
+        {
+            return;
+        }
+        lastPos = brushPos;
         GameObject obj = Instantiate(prefMask);
         obj.transform.SetParent(transform);
-        obj.transform.position = Singleton<BrushColliderManager>.Instance.objBrush.transform.position;
+        obj.transform.position = brushPos;
     }
 
     /// <summary>
