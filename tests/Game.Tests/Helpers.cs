@@ -62,5 +62,21 @@ public abstract class GameTest
         return Enumerable.Range(0, count).Select(i => Obj(prefix + i, x0 + i * dx, y)).ToArray();
     }
 
+    /// <summary>The dish table made and that dish ordered, as the restaurant leaves them before a stage loads.</summary>
+    protected static void Order(string dish)
+    {
+        Singleton<DataManager>.Instance.InitDish();
+        Singleton<DataManager>.Instance.SaveSelectDish(dish);
+    }
+
+    /// <summary>The stage's time is recorded, the dish moves on a stage and the restaurant loads.</summary>
+    protected static void StageFinished(string dish)
+    {
+        Assert.Equal(new[] { "餐馆内部" }, Host.LoadedScenes);
+        Assert.Equal(1, Singleton<DataManager>.Instance.GetDishData(dish).curPhase);
+        Assert.True(Singleton<DataManager>.Instance.GetGameData().makeTime > 0);
+        NoErrors();
+    }
+
     protected static void NoErrors() { Assert.Equal(new string[0], Host.Errors.ToArray()); }
 }

@@ -32,7 +32,7 @@ public class KitchenTests : GameTest
     [Fact]
     public void NoodlesAreCutIntoEachContainer()
     {
-        Start("拉面");
+        Order("拉面");
         GameObject[] bowls = null;
         CutNoodle noodle = Noodles(bowls = new[] { Obj("碗0", 3, -3), Obj("碗1", 5, -3) });
         for (int i = 0; i < bowls.Length; i++)
@@ -53,7 +53,7 @@ public class KitchenTests : GameTest
             Assert.Equal(bowls[i].transform.position, piece.localPosition); // 出口 is at the origin
             Assert.Equal(0.2f, piece.localScale.x, 3);
         }
-        Finished("拉面");
+        StageFinished("拉面");
     }
 
     [Fact]
@@ -101,7 +101,7 @@ public class KitchenTests : GameTest
     [Fact]
     public void PotCooksOnlyWhileTheMarkerIsOnTheHeatPoint()
     {
-        Start("拉面");
+        Order("拉面");
         Pot(new CookPhaseData { prefObj = FoodPrefab(), destPos = new Vector2(2.5f, 3), addTime = 1, keepTime = 0.5f });
         Host.RunSeconds(0.5f);
         Assert.Equal(0, Bar());
@@ -139,7 +139,7 @@ public class KitchenTests : GameTest
         Assert.Contains("完成特殊阶段", Host.Log);
         foreach (GameObject go in new[] { marker.gameObject, point.gameObject, clock }) Object.DontDestroyOnLoad(go); // seen past the load
         Host.RunSeconds(1.5f);
-        Finished("拉面");
+        StageFinished("拉面");
         Vector3 at = marker.transform.position, pointAt = point.transform.position;
         Quaternion hand = clock.transform.rotation;
         Host.RunSeconds(0.5f);
@@ -270,7 +270,7 @@ public class KitchenTests : GameTest
     [Fact]
     public void SkewersAreFilledRoastedAndSeasonedThreeTimes()
     {
-        Start("金枪鱼寿司");
+        Order("金枪鱼寿司");
         Grill g = Skewers();
         Assert.Equal(4, Flying(g.foods).Length);
         Assert.True(Finger().activeSelf);
@@ -325,7 +325,7 @@ public class KitchenTests : GameTest
         Assert.False(forks[0].objCollisionRoast.activeSelf);
         Host.RunSeconds(4);
         for (int i = 0; i < 2; i++) Assert.Same(g.tray.objContainers[i].transform, forks[i].transform.parent);
-        Finished("金枪鱼寿司");
+        StageFinished("金枪鱼寿司");
     }
 
     [Fact]
@@ -403,7 +403,7 @@ public class KitchenTests : GameTest
     [Fact]
     public void SushiIsBrushedFilledRolledAndUnrolled()
     {
-        Start("金枪鱼芒果青瓜卷寿司");
+        Order("金枪鱼芒果青瓜卷寿司");
         Roll r = Rolling(3);
         Assert.Equal(0, r.brush.imgDraw.material.GetColor("_Color").a);
         Assert.True(Finger().activeSelf);
@@ -433,13 +433,13 @@ public class KitchenTests : GameTest
         Host.Drag(new Vector3(0, 2.5f, 0), new Vector3(0, -3.6f, 0), 26);
         Assert.Equal("unroll", mat.lastAnimationName);
         Assert.Equal(1, mat.lastAnimationState.currentTime, 3);
-        Finished("金枪鱼芒果青瓜卷寿司");
+        StageFinished("金枪鱼芒果青瓜卷寿司");
     }
 
     [Fact]
     public void PiecesSnapOnlyIntoFreeContainersAndTheMatMovesOnlyItsWay()
     {
-        Start("三文鱼牛油果青瓜卷寿司");
+        Order("三文鱼牛油果青瓜卷寿司");
         Roll r = Rolling(1);
         r.manager.addFoodCount = 2;
         Stroke(new Vector3(-5, -3, 0), new Vector3(-3, -1, 0));
@@ -497,7 +497,7 @@ public class KitchenTests : GameTest
     [Fact]
     public void EachRollIsWrappedOnBothSidesIntoItsBox()
     {
-        Start("金枪鱼芒果青瓜卷寿司");
+        Order("金枪鱼芒果青瓜卷寿司");
         GameObject[] boxes = Wrapping();
         foreach (GameObject box in boxes)
         {
@@ -516,7 +516,7 @@ public class KitchenTests : GameTest
             Assert.Equal(0.2f, roll.transform.localScale.x, 3);
             Assert.False(roll.animator.enabled);
         }
-        Finished("金枪鱼芒果青瓜卷寿司");
+        StageFinished("金枪鱼芒果青瓜卷寿司");
     }
 
     [Fact]
@@ -613,12 +613,6 @@ public class KitchenTests : GameTest
 
     // ---- shared ----
 
-    static void Start(string dish)
-    {
-        Singleton<DataManager>.Instance.InitDish();
-        Singleton<DataManager>.Instance.SaveSelectDish(dish);
-    }
-
     /// <summary>The timer and hints every stage scene holds.</summary>
     static void Common()
     {
@@ -648,12 +642,4 @@ public class KitchenTests : GameTest
 
     static GameObject Finger() { return Singleton<TipsFinger>.Instance.boneFinger.gameObject; }
 
-    /// <summary>The stage's time is recorded, the dish moves on a stage and the restaurant loads.</summary>
-    static void Finished(string dish)
-    {
-        Assert.Equal(new[] { "餐馆内部" }, Host.LoadedScenes);
-        Assert.Equal(1, Singleton<DataManager>.Instance.GetDishData(dish).curPhase);
-        Assert.True(Singleton<DataManager>.Instance.GetGameData().makeTime > 0);
-        NoErrors();
-    }
 }

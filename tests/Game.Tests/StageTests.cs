@@ -10,7 +10,7 @@ public class CrabTests : GameTest
 
     void Build()
     {
-        StageScene.Start("虾生寿司");
+        Order("虾生寿司");
         Host.BuildScene(() =>
         {
             StageScene.Timer(MainCamera());
@@ -39,10 +39,7 @@ public class CrabTests : GameTest
         Host.RunSeconds(1.9f);
         Assert.Empty(Host.LoadedScenes);
         Host.RunSeconds(0.2f);
-        Assert.Equal(new[] { "餐馆内部" }, Host.LoadedScenes);
-        Assert.Equal(1, Singleton<DataManager>.Instance.GetDishData("虾生寿司").curPhase);
-        Assert.True(Singleton<DataManager>.Instance.GetGameData().makeTime > 0);
-        NoErrors();
+        StageFinished("虾生寿司");
     }
 
     [Fact]
@@ -67,7 +64,7 @@ public class GunkanTests : GameTest
 
     void Build()
     {
-        StageScene.Start("虾生寿司");
+        Order("虾生寿司");
         Host.BuildScene(() =>
         {
             StageScene.Timer(MainCamera());
@@ -133,10 +130,9 @@ public class GunkanTests : GameTest
             Host.RunSeconds(1.5f);
             Assert.Equal(manager.box[i].transform, sushi.transform.parent);
             Assert.Equal(0.3f, sushi.transform.localScale.x, 2);
-            Assert.Equal(i < 2 ? new string[0] : new[] { "餐馆内部" }, Host.LoadedScenes.ToArray());
+            if (i < 2) Assert.Empty(Host.LoadedScenes);
         }
-        Assert.True(Singleton<DataManager>.Instance.GetGameData().makeTime > 0);
-        NoErrors();
+        StageFinished("虾生寿司");
     }
 
     [Fact]
@@ -169,7 +165,7 @@ public class PlatingTests : GameTest
 
     void Build()
     {
-        StageScene.Start("虾生寿司");
+        Order("虾生寿司");
         Host.BuildScene(() =>
         {
             StageScene.Timer(MainCamera());
@@ -269,7 +265,7 @@ public class NigiriTests : GameTest
 
     void Build()
     {
-        StageScene.Start("鱿鱼寿司");
+        Order("鱿鱼寿司");
         Host.BuildScene(() =>
         {
             StageScene.Timer(MainCamera());
@@ -338,9 +334,7 @@ public class NigiriTests : GameTest
                 Assert.Equal(0.2f, group.lossyScale.x, 1);
             }
         }
-        Assert.Equal(new[] { "餐馆内部" }, Host.LoadedScenes);
-        Assert.True(Singleton<DataManager>.Instance.GetGameData().makeTime > 0);
-        NoErrors();
+        StageFinished("鱿鱼寿司");
     }
 
     [Fact]
@@ -375,7 +369,7 @@ public class ToppingPuzzleTests : GameTest
 
     void Build()
     {
-        StageScene.Start("金枪鱼寿司");
+        Order("金枪鱼寿司");
         Host.BuildScene(() =>
         {
             StageScene.Timer(MainCamera());
@@ -442,9 +436,7 @@ public class ToppingPuzzleTests : GameTest
         Host.RunSeconds(1.9f);
         Assert.Empty(Host.LoadedScenes);
         Host.RunSeconds(0.2f);
-        Assert.Equal(new[] { "餐馆内部" }, Host.LoadedScenes);
-        Assert.True(Singleton<DataManager>.Instance.GetGameData().makeTime > 0);
-        NoErrors();
+        StageFinished("金枪鱼寿司");
     }
 
     [Fact]
@@ -484,7 +476,7 @@ public class CutFoodTests : GameTest
 
     void Build()
     {
-        StageScene.Start("金枪鱼芒果青瓜卷寿司");
+        Order("金枪鱼芒果青瓜卷寿司");
         GameObject fish = CutPrefab("金枪鱼",
             Phase(CutType.fromTo, CutDirection.upDown, new Vector2(2, 0), 3, "Cut1", "CutOver1"),
             Phase(CutType.fromTo, CutDirection.left, new Vector2(2, 0), 2, "Cut2", "CutOver2"));
@@ -564,9 +556,7 @@ public class CutFoodTests : GameTest
         Assert.Equal("PeelOver", mango.food.animation.lastAnimationName);
         Assert.Empty(Host.LoadedScenes);
         Host.RunSeconds(1);
-        Assert.Equal(new[] { "餐馆内部" }, Host.LoadedScenes);
-        Assert.True(Singleton<DataManager>.Instance.GetGameData().makeTime > 0);
-        NoErrors();
+        StageFinished("金枪鱼芒果青瓜卷寿司");
     }
 
     [Fact]
@@ -594,12 +584,6 @@ public class CutFoodTests : GameTest
 /// <summary>What these stage tests share: the ordered dish, the stage timer, a held stroke of the pointer.</summary>
 static class StageScene
 {
-    public static void Start(string dish)
-    {
-        Singleton<DataManager>.Instance.InitDish();
-        Singleton<DataManager>.Instance.SaveSelectDish(dish);
-    }
-
     /// <summary>The stage's timer, on the main camera.</summary>
     public static void Timer(Camera cam)
     {
