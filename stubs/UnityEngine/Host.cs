@@ -35,7 +35,7 @@ namespace UnityEngine
         /// <summary>Wipes every object, PlayerPrefs, time, input, the logs and the registered scenes.</summary>
         public static void Reset()
         {
-            foreach (GameObject go in objects) { go.destroyed = true; foreach (Component c in go.components) c.destroyed = true; }
+            foreach (GameObject go in objects.ToArray()) Kill(go);
             objects.Clear(); coroutines.Clear(); invokes.Clear(); destroys.Clear(); scenes.Clear(); resources.Clear();
             Log.Clear(); Errors.Clear(); LoadedScenes.Clear(); AndroidCalls.Clear();
             CurrentScene = null; pendingScene = null; building = false; Frame = 0;

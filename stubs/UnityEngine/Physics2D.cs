@@ -206,17 +206,17 @@ namespace UnityEngine
             GameObject target = self.gameObject;
             for (Transform t = self.transform; target.GetComponent<Rigidbody2D>() == null && t.parent != null; t = t.parent)
                 if (t.parent.gameObject.GetComponent<Rigidbody2D>() != null) target = t.parent.gameObject;
-            foreach (Component c in target.components.ToArray())
+            Notify(target, message, other);
+            if (target != self.gameObject) Notify(self.gameObject, message, other);
+        }
+
+        static void Notify(GameObject go, string message, Collider2D other)
+        {
+            foreach (Component c in go.components.ToArray())
             {
                 MonoBehaviour mb = c as MonoBehaviour;
                 if (mb != null && !mb.destroyed && mb.awoken) Host.Call(mb, message, other);
             }
-            if (target != self.gameObject)
-                foreach (Component c in self.gameObject.components.ToArray())
-                {
-                    MonoBehaviour mb = c as MonoBehaviour;
-                    if (mb != null && !mb.destroyed && mb.awoken) Host.Call(mb, message, other);
-                }
         }
     }
 }
