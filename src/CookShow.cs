@@ -162,9 +162,7 @@ public class CookShow : Singleton<CookShow>
             IsTheLastCookItem = true;
             Debug.Log("这是最后一个材料");
         }
-        // The state is set to add first so that AddCookTime, which only leaves wait, does nothing
-        // here; with the fire off the bar resumes anyway.
-        cookShowState = CookShowState.add;
+        cookShowState = CookShowState.wait;
 
         if (Singleton<CookHandler>.Instance.IsOnFire)
         {

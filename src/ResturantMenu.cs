@@ -82,8 +82,7 @@ public class ResturantMenu : Singleton<ResturantMenu>
     /// </summary>
     public void TurnLeft()
     {
-        // TurnLeft/TurnRight use objPages and share curPage with the animated book paging.
-        if (curPage <= 0)
+        if (curPage <= 1)
         {
             Debug.Log("已经是第一页");
         }
@@ -91,8 +90,8 @@ public class ResturantMenu : Singleton<ResturantMenu>
         {
             curPage--;
             objCurPage.SetActive(false);
-            objPages[curPage].SetActive(true);
-            objCurPage = objPages[curPage];
+            objPages[curPage - 1].SetActive(true);
+            objCurPage = objPages[curPage - 1];
         }
     }
     /// <summary>
@@ -100,7 +99,7 @@ public class ResturantMenu : Singleton<ResturantMenu>
     /// </summary>
     public void TurnRight()
     {
-        if (curPage >= objPages.Length - 1)
+        if (curPage >= objPages.Length)
         {
             Debug.Log("已经是最后一页");
         }
@@ -108,8 +107,8 @@ public class ResturantMenu : Singleton<ResturantMenu>
         {
             curPage++;
             objCurPage.SetActive(false);
-            objPages[curPage].SetActive(true);
-            objCurPage = objPages[curPage];
+            objPages[curPage - 1].SetActive(true);
+            objCurPage = objPages[curPage - 1];
         }
     }
     /// <summary>

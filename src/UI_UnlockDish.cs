@@ -18,20 +18,26 @@ public class UI_UnlockDish:Singleton<UI_UnlockDish> {
 		curDish = dish;
 		textInfo.text = "是否观看免费视频解锁"+ curDish.name + "？";
 		objMain.SetActive (true);
-		// Pauses the game; Cancle hides the panel but does not reset timeScale.
 		Time.timeScale = 0;
 	}
 
 	//确认解锁
 	public void Confirm(){
 		ajc.Call ("ShowOppoRewardVideoAD");
-		Time.timeScale = 1;
 		Cancle ();
 	}
 
 	//取消关闭
 	public void Cancle(){
+		Time.timeScale = 1;
 		objMain.SetActive (false);
+	}
+
+	//奖励并且解锁
+	public void RewardAndUnlock(){
+		var dish = DataManager.Instance.GetDishData (curDish.name);
+		dish.isLock = false;
+		DataManager.Instance.UpdateDishData (dish);
 	}
 
 }

@@ -112,6 +112,10 @@ public class KitchenTests : GameTest
         Assert.False(Finger().activeSelf);
         Host.RunSeconds(1.5f); // grows to the ingredient's time, then holds
         Assert.Equal(100, Bar());
+        for (int i = 0; i < 7; i++) Host.Tap(minus.transform.position);
+        Host.RunSeconds(1);
+        for (int i = 0; i < 7; i++) Host.Tap(plus.transform.position); // the marker rests off the point
+        Assert.False(marker.IsOnFire);
         GameObject food = GameObject.Find("食材(Clone)");
         Assert.True(Singleton<TipsDirection>.Instance.animator.gameObject.activeSelf);
         Host.Drag(food.transform.position, new Vector3(0, -3, 0));

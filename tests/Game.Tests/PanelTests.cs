@@ -74,7 +74,7 @@ public class PanelTests : GameTest
     }
 
     [Fact]
-    public void UnlockDishConfirmAsksForTheVideoAndUnlocksNothingItself()
+    public void UnlockDishConfirmAsksForTheVideoAndTheRewardUnlocksItsDish()
     {
         Dish dish = LockedDish("金枪鱼寿司");
         UI_UnlockDish panel = Panel<UI_UnlockDish>(UnlockParts);
@@ -87,11 +87,13 @@ public class PanelTests : GameTest
         Assert.Equal(1, Time.timeScale);
         Assert.False(panel.objMain.activeSelf);
         Assert.True(DataManager.Instance.GetDishData(dish.name).isLock);
+        panel.RewardAndUnlock();
+        Assert.False(DataManager.Instance.GetDishData(dish.name).isLock);
         NoErrors();
     }
 
     [Fact]
-    public void CancellingAPanelClosesItWithoutResumingTime()
+    public void CancellingLoadFailKeepsTimeStoppedAndCancellingUnlockResumesIt()
     {
         DataManager.Instance.InitDish();
         DataManager.Instance.SaveSelectDish("拉面");
@@ -109,7 +111,7 @@ public class PanelTests : GameTest
         unlock.Show(DataManager.Instance.GetDishData("拉面"));
         unlock.Cancle();
         Assert.False(unlock.objMain.activeSelf);
-        Assert.Equal(0, Time.timeScale);
+        Assert.Equal(1, Time.timeScale);
         Assert.Empty(Host.AndroidCalls);
         NoErrors();
     }
