@@ -144,6 +144,7 @@ public class AIFish : MonoBehaviour
             RunFast();
             Fishing.Instance.Suspend();
             PlayerController.Instance.Fail();
+            return;
         }
 
         curTurnTime -= Time.deltaTime;

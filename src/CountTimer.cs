@@ -34,15 +34,15 @@ public class CountTimer : Singleton<CountTimer>
     // Update is called once per frame
     void Update()
     {
-        // At most one one-shot timer is removed each frame; the break also skips counting down the
-        // timers after it until the next frame.
-        foreach (var timer in listTimers)
+        // A callback may add or remove timers, so the loop runs over a copy and skips a timer
+        // removed earlier this frame.
+        foreach (var timer in listTimers.ToArray())
         {
+            if (!listTimers.Contains(timer))
+                continue;
             timer.curTime -= Time.deltaTime;
             if (timer.curTime <= 0)
             {
-                // A callback that adds or removes a timer changes the list during the foreach,
-                // which throws.
                 timer.callBack();
                 if (timer.isRepeat)
                 {
@@ -54,7 +54,6 @@ public class CountTimer : Singleton<CountTimer>
                 else
                 {
                     RemoveTimer(timer);
-                    break;//迭代器可能被删除
                 }
             }
         }

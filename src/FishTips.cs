@@ -54,6 +54,7 @@ public class FishTips : Singleton<FishTips>
         Singleton<TipsDirection>.Instance.Close();
         textTips.enabled = false;
         objFinger.SetActive(false);
+        firstRun = false;
 
         PlayerPrefs.SetString("runFishing", "true");
     }

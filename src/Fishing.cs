@@ -242,9 +242,8 @@ public class Fishing : Singleton<Fishing>
     {
         Vector2 length = objFishhook.transform.position - originPos;
         float distance = length.magnitude;
-        // Each tap pulls the hook hookForce units toward the origin; a pull past the origin puts
-        // it on the far side.
-        distance -= hookForce;
+        // Each tap pulls the hook hookForce units toward the origin, and no further than it.
+        distance = distance > hookForce ? distance - hookForce : 0;
         length = length.normalized*distance;
         objFishhook.transform.position = originPos + (Vector3)length;
 

@@ -72,7 +72,12 @@ public class GunFollow : MonoBehaviour
                 }
                 gunState = GunState.moving;
                 KillFoodGameManager.Instance().gunIsMoving = true;
-                FruitsManager.Instance().ShowFruits();
+                // The fruit waves start on the first press only; later presses resume them.
+                if (!KillFoodGameManager.Instance().isStartGame)
+                {
+                    KillFoodGameManager.Instance().isStartGame = true;
+                    FruitsManager.Instance().ShowFruits();
+                }
             KillFoodGameManager.Instance().DoFire();
 
             }

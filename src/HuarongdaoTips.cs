@@ -48,7 +48,7 @@ public class HuarongdaoTips : Singleton<HuarongdaoTips>
         Singleton<TipsFinger>.Instance.Close();
         Singleton<TipsDirection>.Instance.Close();
         textTips.enabled = false;
-        firstRun = true;
+        firstRun = false;
         // Writing the key makes every later launch skip the hints.
         PlayerPrefs.SetString("runHuarongdao", "true");
     }

@@ -131,7 +131,10 @@ public class KillFoodGameManager : MonoBehaviour {
     }
     public void StopFire()
     {
-        StopCoroutine(coroutine);
+        if (coroutine != null)
+        {
+            StopCoroutine(coroutine);
+        }
     }
     IEnumerator Fire()
     {

@@ -40,7 +40,7 @@ public class KillFruitsTips : Singleton<KillFruitsTips>
         Singleton<LightPos>.Instance.Close();
         Singleton<TipsFinger>.Instance.Close();
         textTips.enabled = false;
-        firstRun = true;
+        firstRun = false;
         // Writing the key makes every later launch skip the hints.
         PlayerPrefs.SetString("runKillFruits", "true");
     }

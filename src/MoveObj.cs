@@ -109,6 +109,8 @@ public class MoveObj : MonoBehaviour, IPointerDownHandler, IPointerExitHandler, 
         }
         dis = Vector3.zero;
         objTips.SetActive(false);
+        // Wait froze both axes; the block slides out along x.
+        objMove.GetComponent<Rigidbody2D>().constraints = RigidbodyConstraints2D.FreezeRotation | RigidbodyConstraints2D.FreezePositionY;
         moveObjState = MoveObjState.finished;
     }
 

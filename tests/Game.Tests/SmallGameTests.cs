@@ -93,9 +93,15 @@ public class FishingTests : SmallGameTest
         Assert.False(light.activeSelf || finger.activeSelf);
         Assert.Equal("Hook", fish.fishBone.animation.lastAnimationName);
         Assert.True(fish.objStruggle.activeSelf);
+        float x = hook.transform.position.x;
         Host.RunFrames(10);
+        Assert.Equal(-1, hook.transform.parent.localScale.x);
+        Assert.Equal(-Mathf.Sign(hook.transform.position.x - x), Mathf.Sign(fish.fishBone.transform.lossyScale.x));
         float depth = hook.transform.position.y, struggle = fish.struggle.sprite.rect.width;
+        Assert.True(tipsFinger.activeSelf);
+        player.OnPointerDown(At());
         player.OnPointerClick(At());
+        Assert.True(tipsFinger.activeSelf);
         Host.RunFrames(1);
         Assert.True(fish.struggle.sprite.rect.width < struggle && hook.transform.position.y > depth);
         for (int i = 0; i < 20 && fish; i++) { player.OnPointerClick(At()); Host.RunFrames(5); }
@@ -157,6 +163,19 @@ public class FishingTests : SmallGameTest
         Assert.False(manager.textGrade.gameObject.activeSelf);
         Assert.True(Singleton<SmallGameUI>.Instance.objNext.activeSelf);
         Assert.False(light.activeSelf || finger.activeSelf);
+        NoErrors();
+    }
+
+    [Fact]
+    public void TimersAfterAnExpiredOneKeepCountingAndACallbackMayAddTimers()
+    {
+        Host.BuildScene(() => Add<CountTimer>(Obj("CountTimer")));
+        CountTimer timers = Singleton<CountTimer>.Instance;
+        var fired = new System.Collections.Generic.List<string>();
+        timers.AddTimer("once", 0.09f, () => fired.Add("once" + Host.Frame));
+        timers.AddTimer("repeat", 0.09f, () => { fired.Add("repeat" + Host.Frame); timers.AddTimer("added", 0.03f, () => fired.Add("added" + Host.Frame)); }, true);
+        Host.RunFrames(12);
+        Assert.Equal(new[] { "once5", "repeat5", "added7", "repeat10", "added12" }, fired);
         NoErrors();
     }
 
@@ -458,6 +477,9 @@ public class ShootingFoodTests : SmallGameTest
         Assert.Equal(new Vector3(0, -4.08f, 0), gun.transform.position);
         Assert.Equal(foods, centre.transform.Cast<Transform>().Select(t => t.position).ToArray());
         Assert.Equal(bullets, holder.transform.childCount);
+        Press();
+        Host.RunFrames(2);
+        Assert.Equal(foods.Length, centre.transform.childCount);
         NoErrors();
     }
 
