@@ -85,6 +85,11 @@ public class CookShow : Singleton<CookShow>
                 if (curCookPhaseData.prefObj == null)
                 {
                     curPhaseIndex++;
+                    if (curPhaseIndex >= cookPhaseData.Length)
+                    {
+                        curPhaseIndex--;
+                        IsTheLastCookItem = true;
+                    }
                 }
                 else
                 {
@@ -129,8 +134,8 @@ public class CookShow : Singleton<CookShow>
 
     public CookPhaseData GetCurCookPhaseData()
     {
-        // The index stays within the array because FinishedAddFood steps it back after the last
-        // phase; NextCookPhase has no such bound.
+        // The index stays within the array because UpdateAdd and FinishedAddFood step it back after
+        // the last phase; NextCookPhase has no such bound.
         return cookPhaseData[curPhaseIndex];
     }
 

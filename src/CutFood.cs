@@ -404,8 +404,8 @@ public class CutFood : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Re-takes the grab offset, then drops back to wait when the pointer is no longer over the
-	/// touched object.
+	/// Re-takes the grab offset, then drops back to wait (cutOverWait once the cut is done) when the
+	/// pointer is no longer over the touched object.
 	/// </summary>
 	public void IsOutControlArea()
 	{
@@ -418,13 +418,13 @@ public class CutFood : MonoBehaviour
 			if(hit.collider.gameObject!=objTouch)
 			{
 				lastCutPos=Vector2.zero;
-				cutState=CutState.wait;
+				cutState=cutState==CutState.cutOver?CutState.cutOverWait:CutState.wait;
 			}
 		}
 		else
 		{
 			lastCutPos=Vector2.zero;
-			cutState=CutState.wait;
+			cutState=cutState==CutState.cutOver?CutState.cutOverWait:CutState.wait;
 		}
 	}
 

@@ -159,6 +159,7 @@ public class Food : MonoBehaviour
     }
     void Stop(object sender, System.EventArgs e)
     {
+        Singleton<FoodsManager>.Instance.eventForkFinished -= Stop;
         Singleton<FoodsManager>.Instance.RemoveFood(this);
         Destroy(gameObject);
     }

@@ -133,8 +133,8 @@ public class JigsawPuzzle_Bottle : MonoBehaviour
                     GameObject item = Instantiate(needObjPrefabs[randomIndex]);
                     item.transform.SetParent(holder, false);
                     item.GetComponent<SpriteRenderer>().sortingOrder = JigsawPuzzleManager.Instance().orderInLayer + 1;
-                    // The counter is set from the bottle's order, not the new item's.
-                    JigsawPuzzleManager.Instance().orderInLayer = gameObject.GetComponent<SpriteRenderer>().sortingOrder;
+                    // The counter moves on to the new item's order, so the next item draws above it.
+                    JigsawPuzzleManager.Instance().orderInLayer = item.GetComponent<SpriteRenderer>().sortingOrder;
 
                     // Decorations are placed, and a batch counted, only when accordingPos lies
                     // within the bowl's half radius plus 0.9 horizontally; otherwise items stay

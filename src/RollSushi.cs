@@ -97,7 +97,7 @@ public class RollSushi : MonoBehaviour
             }
             else
             {
-                var sprite = Sprite.Create(tex, new Rect(0, 0, width, value), new Vector2(0.5f, 1));
+                var sprite = Sprite.Create(tex, new Rect(0, height - value, width, value), new Vector2(0.5f, 1));
                 GetComponent<SpriteRenderer>().sprite = sprite;
             }
         }

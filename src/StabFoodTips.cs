@@ -49,7 +49,7 @@ public class StabFoodTips : MonoBehaviour
         Singleton<LightPos>.Instance.Close();
         Singleton<TipsFinger>.Instance.Close();
         textTips.enabled = false;
-        firstRun = true;
+        firstRun = false;
         PlayerPrefs.SetString("runRoast", "true");
     }
 }

@@ -52,9 +52,8 @@ public class SushiGroup : MonoBehaviour {
         transform.localScale = scale;
 
 
-        // The step is compared, not the distance, so the tray stops once the per-frame step falls
-        // to 0.1 or below.
-        if ((curPos - newPos).magnitude <= 0.1f)
+        // The tray stops once it is within 0.1 of its container.
+        if ((destPos - newPos).magnitude <= 0.1f)
         {
             Debug.Log("移动完毕");
             // World position is kept when it is reparented under the container.

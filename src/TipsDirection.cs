@@ -52,8 +52,8 @@ public class TipsDirection:Singleton<TipsDirection> {
 
 //提示方向
 	public void Show(Vector2 pos,TipsDirectionType type) {
-		// The type parameter hides the field, so a fixed arrow leaves the field as it was; if the
-		// slide mode was on, Update keeps moving the arrow.
+		// Storing the type ends a slide shown before, so Update leaves the fixed arrow in place.
+		this.type = type;
 		animator.enabled = true;
 		//调整角度
 		if(type == TipsDirectionType.upDown) {

@@ -170,6 +170,17 @@ public class KitchenTests : GameTest
         NoErrors();
     }
 
+    [Fact]
+    public void PotWhoseLastPhaseHasNoFoodCooksToTheEnd()
+    {
+        Order("拉面");
+        Pot(new CookPhaseData { addTime = 0.5f });
+        Host.RunFrames(1);
+        cook.OpenFire(Add<Image>(cook.objBtnOpen));
+        Host.RunSeconds(4.5f);
+        StageFinished("拉面");
+    }
+
     float Bar() { return cook.spriteRenderer.sprite.rect.width; }
 
     static GameObject FoodPrefab()

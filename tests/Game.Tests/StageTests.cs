@@ -512,6 +512,7 @@ public class CutFoodTests : GameTest
         GameObject food = Box("Food", 0, 0, 2, 2, true, prefab);
         GameObject knife = Box("Knife", 0, 0, 0.5f, 0.5f, true, prefab);
         knife.SetActive(false);
+        SpriteOn(knife).sortingOrder = 1;
         GameObject anim = Obj("Anim", 0, 0, prefab);
         anim.AddComponent<CutFoodAnimatorControl>();
         foreach (CutPhaseData phase in phases) phase.objWith = knife;
@@ -577,6 +578,13 @@ public class CutFoodTests : GameTest
         Assert.Equal(0f, fish.food.animation.lastAnimationState.currentTime);
         StageScene.Stroke(KnifeAt(), KnifeAt() + Vector3.left);
         Assert.Equal(50f, charge.sr.sprite.rect.width, 0);
+        StageScene.Stroke(KnifeAt(), KnifeAt() + Vector3.left, false);
+        Host.PointerAt(KnifeAt() + Vector3.right * 3);
+        Host.RunFrames(1);
+        Host.Release();
+        StageScene.Stroke(KnifeAt(), KnifeAt() + Vector3.left);
+        Assert.Equal("CutOver2", fish.food.animation.lastAnimationName);
+        Assert.Equal(100f, charge.sr.sprite.rect.width, 0);
         NoErrors();
     }
 }
