@@ -64,6 +64,7 @@ public class UI_RewardVideo : Singleton<UI_RewardVideo> {
 
 	public void CancleAndContinue()
 	{
+		Time.timeScale = 1;
 		Close ();
 	}
 

@@ -93,7 +93,7 @@ public class PanelTests : GameTest
     }
 
     [Fact]
-    public void CancellingLoadFailKeepsTimeStoppedAndCancellingUnlockResumesIt()
+    public void CancellingLoadFailOrUnlockResumesTime()
     {
         DataManager.Instance.InitDish();
         DataManager.Instance.SaveSelectDish("拉面");
@@ -105,9 +105,8 @@ public class PanelTests : GameTest
         Assert.Equal(0, Time.timeScale);
         reward.CancleAndContinue();
         Assert.False(reward.objMain.activeSelf);
-        Assert.Equal(0, Time.timeScale);
+        Assert.Equal(1, Time.timeScale);
         UI_UnlockDish unlock = Panel<UI_UnlockDish>(UnlockParts);
-        Time.timeScale = 1;
         unlock.Show(DataManager.Instance.GetDishData("拉面"));
         unlock.Cancle();
         Assert.False(unlock.objMain.activeSelf);
