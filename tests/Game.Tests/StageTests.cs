@@ -388,7 +388,7 @@ public class ToppingPuzzleTests : GameTest
                 pieces[i].AddComponent<JigsawPuzzle_Food>();
             }
             manager = Add<JigsawPuzzleManager>(Obj("Manager"), m => { m.congHuaBottle = Bottle("葱花", -6); m.yuMiBottle = Bottle("玉米", 6); });
-            Add<JigsawPJigsawPuzzleManageruzzle>(Obj("Puzzle"), p => { p.bottle = manager.congHuaBottle; p.foods = pieces; });
+            Add<JigsawPuzzle>(Obj("Puzzle"), p => { p.bottle = manager.congHuaBottle; p.foods = pieces; });
         });
         Host.RunFrames(1);
     }

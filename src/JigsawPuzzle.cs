@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Only hides the bottle at Awake; foods is not read here.
 /// </summary>
-public class JigsawPJigsawPuzzleManageruzzle : MonoBehaviour
+public class JigsawPuzzle : MonoBehaviour
 {
     public GameObject bottle;
     public GameObject[] foods;
