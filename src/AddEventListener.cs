@@ -24,7 +24,7 @@ public class AddEventListener : MonoBehaviour {
 				if(Manager.Instance().doCucumberNum==0){
 					Manager.Instance().sauce[Manager.Instance().sushiIndex].SetActive(false);
 					for (int i = 0; i < Manager.Instance().cucumbers.Length; i++) {
-						GameObject go = (GameObject)GameObject.Instantiate(Manager.Instance().cucumbers[i]);
+						GameObject go = GameObject.Instantiate(Manager.Instance().cucumbers[i]);
 						go.transform.position = new Vector3(i*0.5f, i*0.2f, 1f);
 						go.transform.SetParent(Manager.Instance().cucumbersPos,false);
 					}

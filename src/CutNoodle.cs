@@ -36,7 +36,7 @@ void UpdateCutting()
 IEnumerator OpenMechine(float seconds)
 {yield return new WaitForSeconds(seconds);CreateNoodle();Making();}
 public void CreateNoodle()
-{objNoodle=Instantiate(prefNoodle)as GameObject;}
+{objNoodle=Instantiate(prefNoodle);}
 public void Making()
 {mechine.animation.Play("makenoodle",0);cutNoodleState=CutNoodleState.making;}
 /// <summary>
@@ -46,6 +46,6 @@ public void Making()
 void FinishedAnimation(string type,EventObject eventObj)
 {switch(type)
 {case EventObject.COMPLETE:switch(eventObj.animationState.name)
-{case"cut":DestroyObject(objNoodle);objNoodle=Instantiate(prefCutNoodle as GameObject);objNoodle.transform.SetParent(objParent.transform,false);objNoodle.transform.localPosition=Vector3.zero;objNoodle.GetComponent<Animator>().SetInteger("state",0);originDis=objContainers[curPhase].transform.position-objParent.transform.position;mechine.animation.timeScale=1;StartCoroutine(MoveToContainer(0.5f));Singleton<TipsFinger>.Instance.Close();break;}break;}}
+{case"cut":DestroyObject(objNoodle);objNoodle=Instantiate(prefCutNoodle);objNoodle.transform.SetParent(objParent.transform,false);objNoodle.transform.localPosition=Vector3.zero;objNoodle.GetComponent<Animator>().SetInteger("state",0);originDis=objContainers[curPhase].transform.position-objParent.transform.position;mechine.animation.timeScale=1;StartCoroutine(MoveToContainer(0.5f));Singleton<TipsFinger>.Instance.Close();break;}break;}}
 IEnumerator MoveToContainer(float seconds)
 {yield return new WaitForSeconds(seconds);objNoodle.GetComponent<Animator>().enabled=false;cutNoodleState=CutNoodleState.cutting;}}

@@ -217,7 +217,6 @@ public class Fishing : Singleton<Fishing>
         lineRenderer.positionCount = 2;
         lineRenderer.SetPosition(0, originPos);
 
-        Vector3 objPos = obj.transform.position - objFishhook.transform.position;
         // The fish is parented to the hook and placed at its centre, so it follows the hook.
         objHookup.transform.SetParent(objFishhook.transform, true);
         objHookup.transform.localPosition = Vector3.zero;

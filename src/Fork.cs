@@ -242,9 +242,9 @@ public class Fork : MonoBehaviour
             return;
         }
         food.transform.SetParent(objContainers[curForkFoodCount - 1].transform, true);
-        Vector3 localForkPos = food.transform.transform.localPosition;
+        Vector3 localForkPos = food.transform.localPosition;
         localForkPos.z = 0;
-        food.transform.transform.localPosition = localForkPos;
+        food.transform.localPosition = localForkPos;
         listFood.Add(food);
         food.transform.localRotation = Quaternion.Euler(Vector3.zero);
 

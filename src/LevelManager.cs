@@ -27,7 +27,7 @@ public class LevelManager : MonoBehaviour
 			curLevel=PlayerPrefs.GetInt("huarongdaoLevel");
 		}
 		textLevel.text="当前难度:"+curLevel;
-		objLevel=(GameObject)Instantiate(prefLevels[curLevel-1]);
+		objLevel=Instantiate(prefLevels[curLevel-1]);
 		objLevel.GetComponent<Canvas>().worldCamera=Camera.main;
 
 		curTime = 60;

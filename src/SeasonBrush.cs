@@ -53,7 +53,7 @@ IEnumerator WaitToIdle(float seconds)
 /// collider comes back.
 /// </summary>
 IEnumerator WaitToDrop(float seconds,GameObject obj,Fork fork)
-{yield return new WaitForSeconds(seconds);GameObject objSeason=Instantiate(prefSeason)as GameObject;objSeason.transform.SetParent(obj.transform,false);objSeason.transform.localPosition=Vector3.zero;Soy soy=objSeason.GetComponent<Soy>();listSeason.Add(soy);soy.Grow(fork);box.gameObject.SetActive(true);ps.Stop();Back();}
+{yield return new WaitForSeconds(seconds);GameObject objSeason=Instantiate(prefSeason);objSeason.transform.SetParent(obj.transform,false);objSeason.transform.localPosition=Vector3.zero;Soy soy=objSeason.GetComponent<Soy>();listSeason.Add(soy);soy.Grow(fork);box.gameObject.SetActive(true);ps.Stop();Back();}
 /// <summary>
 /// Called both on release and after a drop, so it resets the pose, position and state together.
 /// </summary>
@@ -68,7 +68,7 @@ public void RemoveSeason()
 /// Accepts soy only while the brush is being dragged.
 /// </summary>
 void MakeSeason(GameObject obj,Fork fork)
-{if(seasonBrushBrushState!=SeasonBrushBrushState.move)return;if(listTouch.Contains(obj))return;GameObject objSeason=Instantiate(prefSeason)as GameObject;objSeason.transform.SetParent(obj.transform,false);objSeason.transform.localPosition=Vector3.zero;Soy soy=objSeason.GetComponent<Soy>();listSeason.Add(soy);soy.Grow(fork);switch(seasonBrushType)
+{if(seasonBrushBrushState!=SeasonBrushBrushState.move)return;if(listTouch.Contains(obj))return;GameObject objSeason=Instantiate(prefSeason);objSeason.transform.SetParent(obj.transform,false);objSeason.transform.localPosition=Vector3.zero;Soy soy=objSeason.GetComponent<Soy>();listSeason.Add(soy);soy.Grow(fork);switch(seasonBrushType)
 {case SeasonBrushType.soyBrush:brush.animation.Play("brush",1);break;}listTouch.Add(obj);}
 /// <summary>
 /// Only the end of "dip" unlocks input; the end of "brush" is ignored.

@@ -74,7 +74,7 @@ public class StartSuShi : MonoBehaviour
 			}
 		}
 		lastIndex = custumerIndex;
-		GameObject newDish = (GameObject)Instantiate(animationOfCustumers[custumerIndex]);
+		GameObject newDish = Instantiate(animationOfCustumers[custumerIndex]);
 		GameObject newObj = newDish.GetComponent<CustumerAnimation>().animation.gameObject;
 
 		int sign = Random.Range(0,2);

@@ -85,7 +85,7 @@ public class WrapSushi : MonoBehaviour
 					Debug.Log("点中"+this.gameObject.name);
 
 					Vector2 curSwipePos=(Vector2)Camera.main.ScreenToWorldPoint(Input.mousePosition);
-					Vector2 dir=(Vector2)curSwipePos-(Vector2)sushi.transform.position;
+					Vector2 dir=curSwipePos-(Vector2)sushi.transform.position;
 					//计算角度
 					touchAngle=Mathf.Atan(dir.y/dir.x)*180/Mathf.PI;
 
@@ -114,7 +114,7 @@ public class WrapSushi : MonoBehaviour
 	private void UpdateWrapping()
 	{
 		Vector2 curSwipePos=(Vector2)Camera.main.ScreenToWorldPoint(Input.mousePosition);
-		Vector2 dir=(Vector2)curSwipePos-(Vector2)sushi.transform.position;
+		Vector2 dir=curSwipePos-(Vector2)sushi.transform.position;
 		float angle=Mathf.Atan(dir.y/dir.x)*180/Mathf.PI;
 		switch(curPhase)
 		{
