@@ -185,7 +185,7 @@ public class AIFish : MonoBehaviour
         // Acos gives only 0 to 180 degrees, so the sign of y is applied after to cover the full
         // circle; a hook sitting at its origin gives zero distance and an undefined angle.
         float angle = Mathf.Acos(struggleDirection.x / distance);//取与x轴夹角
-        float angle2 = angle * 180 / 3.1415927f;
+        float angle2 = angle * 180 / Mathf.PI;
         angle2 = struggleDirection.y < 0 ? -angle2 : angle2;
 
         // The struggle direction is turned 0 to 179 degrees from straight away from the origin.
@@ -193,7 +193,7 @@ public class AIFish : MonoBehaviour
         angle2 += randomTurn;
 
         //增加增加偏移
-        float angle3 = angle2 * 3.1415927f / 180;
+        float angle3 = angle2 * Mathf.PI / 180;
         struggleDirection = new Vector2(struggleSpeed * Mathf.Cos(angle3), struggleSpeed * Mathf.Sin(angle3));
 
         //翻转计算

@@ -88,7 +88,7 @@ public class Arrow : Singleton<Arrow>
             return;
 
         // The direction is fixed when charging starts; the arrow is not rotated while charging.
-        float angle = curAngle * 3.1415927f / 180;
+        float angle = curAngle * Mathf.PI / 180;
         curDirection = new Vector2(1 * Mathf.Cos(angle), 1 * Mathf.Sin(angle));
 
         waitTime = 0;

@@ -101,7 +101,7 @@ public class GunFollow : MonoBehaviour
             float atanAngle;
             // An x of 0 divides to infinity, which Atan maps to ±90 degrees.
             atanAngle = Mathf.Atan((this.transform.localPosition.y / this.transform.localPosition.x));
-            float rotateZ = (atanAngle * 180) / 3.1415927f + 90f;
+            float rotateZ = (atanAngle * 180) / Mathf.PI + 90f;
             // Atan covers only -90..90 degrees, so the left half is turned 180 to keep the gun's
             // up axis toward the centre. Local (r,0) gives 90, (-r,0) gives -90 and (0,-r) gives
             // 0.
