@@ -95,15 +95,15 @@ public class FishManager :Singleton<FishManager>
 
         // Splits the remaining whole seconds into two minute digits and two second digits, e.g.
         // 75.4 s gives "01:15".
-        int show = (int)curTime / 60;
-        int show1 = show / 10;
+        int minutes = (int)curTime / 60;
+        int minutes1 = minutes / 10;
 
-        int seconds = (int)curTime - show * 60;
+        int seconds = (int)curTime - minutes * 60;
         int seconds1 = seconds / 10;
 
-        show -= show1 * 10;
+        minutes -= minutes1 * 10;
         seconds -= seconds1 * 10;
-        textTime.text = show1 + "" + show + ":" + seconds1 + "" + seconds;
+        textTime.text = minutes1 + "" + minutes + ":" + seconds1 + "" + seconds;
     }
 
     public void TimeOut()

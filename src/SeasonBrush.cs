@@ -5,8 +5,8 @@ using System.Collections;using System.Collections.Generic;using UnityEngine;usin
 /// listTouch.
 /// </summary>
 public class SeasonBrush:MonoBehaviour
-{SeasonBrushBrushState seasonBrushBrushState=SeasonBrushBrushState.blank;Vector2 originPos=Vector2.zero;public SeasonBrushType seasonBrushType;public GameObject objBrush;public UnityArmatureComponent brush;List<GameObject>listTouch=new List<GameObject>();public GameObject prefSeason;List<Soy>listSeason=new List<Soy>();public ParticleSystem ps;public Animator animator;public BoxCollider2D box;
-enum SeasonBrushBrushState{blank,wait,move,touch,back,}
+{SeasonBrushState seasonBrushState=SeasonBrushState.blank;Vector2 originPos=Vector2.zero;public SeasonBrushType seasonBrushType;public GameObject objBrush;public UnityArmatureComponent brush;List<GameObject>listTouch=new List<GameObject>();public GameObject prefSeason;List<Soy>listSeason=new List<Soy>();public ParticleSystem ps;public Animator animator;public BoxCollider2D box;
+enum SeasonBrushState{blank,wait,move,touch,back,}
 void Start()
 {originPos=objBrush.transform.position;}
 /// <summary>
@@ -14,15 +14,15 @@ void Start()
 /// before taking input; salt and pepper go straight to wait.
 /// </summary>
 public void Init()
-{if(seasonBrushBrushState!=SeasonBrushBrushState.blank)return;switch(seasonBrushType){case SeasonBrushType.soyBrush:brush.AddEventListener(EventObject.COMPLETE,FinishedAnimation);brush.animation.Play("dip",1);break;case SeasonBrushType.saltBrush:seasonBrushBrushState=SeasonBrushBrushState.wait;break;case SeasonBrushType.pepperBrush:seasonBrushBrushState=SeasonBrushBrushState.wait;break;}StartCoroutine(WaitToIdle(0.5f));}
+{if(seasonBrushState!=SeasonBrushState.blank)return;switch(seasonBrushType){case SeasonBrushType.soyBrush:brush.AddEventListener(EventObject.COMPLETE,FinishedAnimation);brush.animation.Play("dip",1);break;case SeasonBrushType.saltBrush:seasonBrushState=SeasonBrushState.wait;break;case SeasonBrushType.pepperBrush:seasonBrushState=SeasonBrushState.wait;break;}StartCoroutine(WaitToIdle(0.5f));}
 void Update()
-{switch(seasonBrushBrushState){case SeasonBrushBrushState.wait:UpdateWait();break;case SeasonBrushBrushState.move:UpdateMove();break;}}
+{switch(seasonBrushState){case SeasonBrushState.wait:UpdateWait();break;case SeasonBrushState.move:UpdateMove();break;}}
 void UpdateWait()
 {if(Input.GetMouseButtonDown(0))
 {Ray ray=Camera.main.ScreenPointToRay(Input.mousePosition);RaycastHit2D hit=Physics2D.Raycast(ray.origin,ray.direction);if(hit&&hit.collider.gameObject==this.gameObject)
 {switch(seasonBrushType)
 {case SeasonBrushType.soyBrush:break;case SeasonBrushType.saltBrush:animator.SetInteger("state",3);break;case SeasonBrushType.pepperBrush:animator.SetInteger("state",3);break;}Singleton<AudioManager>.Instance.PlayEffect("按钮");
-seasonBrushBrushState=SeasonBrushBrushState.move;}}}
+seasonBrushState=SeasonBrushState.move;}}}
 /// <summary>
 /// The drop only counts when the release ray hits this brush's own collider; releasing elsewhere
 /// leaves it following the pointer.
@@ -39,10 +39,10 @@ public void DoSomething(GameObject obj,Fork fork)
 {switch(seasonBrushType)
 {case SeasonBrushType.saltBrush:if(listTouch.Contains(obj))return;box.gameObject.SetActive(false);listTouch.Add(obj);ps.Play();animator.SetInteger("state",1);objBrush.transform.position=fork.objCollisionRoast.transform.position+new Vector3(1.5f,1.5f,0);Singleton<AudioManager>.Instance.PlayEffect("加粉末");
 StartCoroutine(WaitToDrop(1f,obj,fork));
-seasonBrushBrushState=SeasonBrushBrushState.touch;
+seasonBrushState=SeasonBrushState.touch;
 break;case SeasonBrushType.pepperBrush:if(listTouch.Contains(obj))return;box.gameObject.SetActive(false);listTouch.Add(obj);ps.Play();animator.SetInteger("state",1);objBrush.transform.position=fork.objCollisionRoast.transform.position+new Vector3(1.5f,1.5f,0);Singleton<AudioManager>.Instance.PlayEffect("加粉末");
 StartCoroutine(WaitToDrop(1f,obj,fork));
-seasonBrushBrushState=SeasonBrushBrushState.touch;
+seasonBrushState=SeasonBrushState.touch;
 break;case SeasonBrushType.soyBrush:Singleton<AudioManager>.Instance.PlayEffect("刷1");
 MakeSeason(obj,fork);
 break;}}
@@ -58,7 +58,7 @@ IEnumerator WaitToDrop(float seconds,GameObject obj,Fork fork)
 /// Called both on release and after a drop, so it resets the pose, position and state together.
 /// </summary>
 void Back()
-{animator.SetInteger("state",2);objBrush.transform.position=originPos;animator.transform.localRotation=Quaternion.Euler(new Vector3(0,0,0));seasonBrushBrushState=SeasonBrushBrushState.wait;}
+{animator.SetInteger("state",2);objBrush.transform.position=originPos;animator.transform.localRotation=Quaternion.Euler(new Vector3(0,0,0));seasonBrushState=SeasonBrushState.wait;}
 public void RemoveBrush()
 {DestroyObject(this.gameObject);}
 public void RemoveSeason()
@@ -68,7 +68,7 @@ public void RemoveSeason()
 /// Accepts soy only while the brush is being dragged.
 /// </summary>
 void MakeSeason(GameObject obj,Fork fork)
-{if(seasonBrushBrushState!=SeasonBrushBrushState.move)return;if(listTouch.Contains(obj))return;GameObject objSeason=Instantiate(prefSeason);objSeason.transform.SetParent(obj.transform,false);objSeason.transform.localPosition=Vector3.zero;Soy soy=objSeason.GetComponent<Soy>();listSeason.Add(soy);soy.Grow(fork);switch(seasonBrushType)
+{if(seasonBrushState!=SeasonBrushState.move)return;if(listTouch.Contains(obj))return;GameObject objSeason=Instantiate(prefSeason);objSeason.transform.SetParent(obj.transform,false);objSeason.transform.localPosition=Vector3.zero;Soy soy=objSeason.GetComponent<Soy>();listSeason.Add(soy);soy.Grow(fork);switch(seasonBrushType)
 {case SeasonBrushType.soyBrush:brush.animation.Play("brush",1);break;}listTouch.Add(obj);}
 /// <summary>
 /// Only the end of "dip" unlocks input; the end of "brush" is ignored.
@@ -76,4 +76,4 @@ void MakeSeason(GameObject obj,Fork fork)
 void FinishedAnimation(string type,EventObject eventObj)
 {switch(type)
 {case EventObject.COMPLETE:switch(eventObj.animationState.name)
-{case"dip":seasonBrushBrushState=SeasonBrushBrushState.wait;break;}break;}}}
+{case"dip":seasonBrushState=SeasonBrushState.wait;break;}break;}}}
