@@ -4,10 +4,10 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs 12–17: noodles, the pot, skewers and roasting, rolling, wrapping, the blender.</summary>
+/// <summary>Noodles, the pot, skewers and roasting, rolling, wrapping, the blender.</summary>
 public class KitchenTests : GameTest
 {
-    // ---- 12. noodles ----
+    // ---- noodles ----
 
     CutNoodle Noodles(GameObject[] containers)
     {
@@ -33,8 +33,8 @@ public class KitchenTests : GameTest
     public void NoodlesAreCutIntoEachContainer()
     {
         Order("拉面");
-        GameObject[] bowls = null;
-        CutNoodle noodle = Noodles(bowls = new[] { Obj("碗0", 3, -3), Obj("碗1", 5, -3) });
+        GameObject[] bowls = { Obj("碗0", 3, -3), Obj("碗1", 5, -3) };
+        CutNoodle noodle = Noodles(bowls);
         for (int i = 0; i < bowls.Length; i++)
         {
             Host.RunSeconds(0.6f);
@@ -67,7 +67,7 @@ public class KitchenTests : GameTest
         NoErrors();
     }
 
-    // ---- 13. the pot ----
+    // ---- the pot ----
 
     CookShow cook;
     CookHandler marker;
@@ -193,7 +193,7 @@ public class KitchenTests : GameTest
         return food;
     }
 
-    // ---- 14. skewers and roasting ----
+    // ---- skewers and roasting ----
 
     class Grill { public FoodsManager foods; public GameObject[] store, roast, tips; public GameObject rack; public SeasonBrush[] brushes; public SushiContainers tray; public RoastFire fire; }
 
@@ -361,7 +361,7 @@ public class KitchenTests : GameTest
         NoErrors();
     }
 
-    // ---- 15. rolling ----
+    // ---- rolling ----
 
     class Roll { public BrushColliderManager brush; public DrawMask mask; public RollSushiManager manager; public GameObject[] points, containers; }
 
@@ -480,7 +480,7 @@ public class KitchenTests : GameTest
         NoErrors();
     }
 
-    // ---- 16. wrapping ----
+    // ---- wrapping ----
 
     GameObject[] Wrapping()
     {
@@ -548,7 +548,7 @@ public class KitchenTests : GameTest
         NoErrors();
     }
 
-    // ---- 17. blender ----
+    // ---- blender ----
 
     Mincer Blender(out MincerBow bowl)
     {

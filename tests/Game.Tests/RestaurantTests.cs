@@ -5,7 +5,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs 1–5 and 22: title, restaurant, menu, dish stages, meal and coins, saved game.</summary>
+/// <summary>Title, restaurant, menu, dish stages, meal and coins, saved game.</summary>
 public class RestaurantTests : GameTest
 {
     static readonly string[] Roles = { "小狗", "小猴", "小鹿", "浣熊", "小兔" };
@@ -20,7 +20,7 @@ public class RestaurantTests : GameTest
     ResturantDish[] dishes;
     GameObject bowl, gameUI;
 
-    // ---- job 1: the title ----
+    // ---- the title ----
     [Fact]
     public void TitleParadeTappedCustomerWalksInAndTheRestaurantLoads()
     {
@@ -61,7 +61,7 @@ public class RestaurantTests : GameTest
         NoErrors();
     }
 
-    // ---- job 2: the restaurant ----
+    // ---- the restaurant ----
     [Fact]
     public void CustomerComesInSitsDownAndOrders()
     {
@@ -108,7 +108,7 @@ public class RestaurantTests : GameTest
         NoErrors();
     }
 
-    // ---- job 3: the menu book ----
+    // ---- the menu book ----
     [Fact]
     public void MenuBookTurnsEachPageThenShowsItsDishes()
     {
@@ -188,7 +188,7 @@ public class RestaurantTests : GameTest
         NoErrors();
     }
 
-    // ---- job 4: a dish's stages ----
+    // ---- a dish's stages ----
     [Fact]
     public void DishStagesLoadInTurnAndTheLastBringsTheMeal()
     {
@@ -278,7 +278,7 @@ public class RestaurantTests : GameTest
         NoErrors();
     }
 
-    // ---- job 5: the meal and its coins ----
+    // ---- the meal and its coins ----
     [Fact]
     public void CustomerEatsEachPieceIsRatedAndPaysCoins()
     {
@@ -358,7 +358,7 @@ public class RestaurantTests : GameTest
         NoErrors();
     }
 
-    // ---- job 22: the saved game ----
+    // ---- the saved game ----
     [Fact]
     public void SavedGameOutlivesSceneLoadsAndTheManagersBeingMadeAgain()
     {

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Job 10: three taps peel a crab; the stage ends 2 s after the last crab.</summary>
+/// <summary>Three taps peel a crab; the stage ends 2 s after the last crab.</summary>
 public class CrabTests : GameTest
 {
     Crab[] crabs = new Crab[6];
@@ -56,7 +56,7 @@ public class CrabTests : GameTest
     }
 }
 
-/// <summary>Job 6: the scoop fills and unfills each gunkan twice, two cucumbers top it, it slides into its box.</summary>
+/// <summary>The scoop fills and unfills each gunkan twice, two cucumbers top it, it slides into its box.</summary>
 public class GunkanTests : GameTest
 {
     static readonly Vector3 Home = new Vector3(2, 0), Sauce = new Vector3(-2, 1), Gunkan = new Vector3(6.5f, 2);
@@ -157,7 +157,7 @@ public class GunkanTests : GameTest
     }
 }
 
-/// <summary>Job 7: three sushi onto "Circle" slots and two garnishes onto their named spots.</summary>
+/// <summary>Three sushi onto "Circle" slots and two garnishes onto their named spots.</summary>
 public class PlatingTests : GameTest
 {
     SuShiManager manager;
@@ -257,7 +257,7 @@ public class PlatingTests : GameTest
     }
 }
 
-/// <summary>Job 8: each phase's ingredient is tapped and pinched; every two phases the tray flies to a container.</summary>
+/// <summary>Each phase's ingredient is tapped and pinched; every two phases the tray flies to a container.</summary>
 public class NigiriTests : GameTest
 {
     SushiManager manager;
@@ -360,7 +360,7 @@ public class NigiriTests : GameTest
     }
 }
 
-/// <summary>Job 9: six pieces onto their shadows, then each bottle held over the bowl until it is used up.</summary>
+/// <summary>Six pieces onto their shadows, then each bottle held over the bowl until it is used up.</summary>
 public class ToppingPuzzleTests : GameTest
 {
     static readonly Vector3 BowlAt = new Vector3(0, -2);
@@ -468,7 +468,7 @@ public class ToppingPuzzleTests : GameTest
     }
 }
 
-/// <summary>Job 11: each prefab of the dish is cut phase by phase along its direction, with the knife or, to peel, the food.</summary>
+/// <summary>Each prefab of the dish is cut phase by phase along its direction, with the knife or, to peel, the food.</summary>
 public class CutFoodTests : GameTest
 {
     CutFoodCharge charge;
