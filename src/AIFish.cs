@@ -192,7 +192,7 @@ public class AIFish : MonoBehaviour
         int randomTurn = Random.Range(0, 180);//增加可以调整的角度
         angle2 += randomTurn;
 
-        //增加增加偏移
+        //增加偏移
         float angle3 = angle2 * Mathf.PI / 180;
         struggleDirection = new Vector2(struggleSpeed * Mathf.Cos(angle3), struggleSpeed * Mathf.Sin(angle3));
 
@@ -212,7 +212,7 @@ public class AIFish : MonoBehaviour
     void Wait()
     {
         fishBone.animation.Play("Move");
-        // With the default of 2 the pause lasts 1 to 2 seconds; the name is used to find and
+        // With the default of 2 the pause lasts from 0 up to 3 seconds; the name is used to find and
         // cancel this timer.
         CountTimer.Instance.AddTimer("fishMove" + gameObject.name, baseWaitTime + Random.Range(-baseWaitTime, 1), Move, false);
         fishState = FishState.wait;

@@ -69,7 +69,7 @@ public class CookFood : MonoBehaviour {
 
         if (Input.GetMouseButtonUp(0))
         {
-            transform.position = (Vector3)originPos ;
+            transform.position = originPos;
             cookFoodState = CookFoodState.wait;
         }
     }
@@ -91,7 +91,7 @@ public class CookFood : MonoBehaviour {
                // Placed at a fixed offset from the pot so its add animation and particles play in
                // view.
                transform.position = collision.gameObject.transform.position + new Vector3(2, 2, 0);
-                animator.GetComponent<Animator>().SetInteger("state", stateID);
+                animator.SetInteger("state", stateID);
                 ps.Play();
                 Singleton<TipsDirection>.Instance.Close();
 

@@ -70,7 +70,7 @@ public class CustumerAnimation : MonoBehaviour
         {
             // Facing decides direction: positive x scale walks left, negative (mirrored) walks
             // right.
-            if (gameObject.GetComponent<Transform>().localScale.x>0)
+            if (transform.localScale.x>0)
             {
                 transform.Translate(Vector3.left * speed * Time.deltaTime);
             }

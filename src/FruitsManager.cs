@@ -48,9 +48,9 @@ public class FruitsManager : MonoBehaviour {
         yield return new WaitForSeconds(waitTime);
         for (int i = 0; i<createNum; i++)
         {
-            var i1 = Random.Range(0, fruitPrefabs.Length);
-            var go = Instantiate(fruitPrefabs[i1]);
-            go.transform.SetParent(bornPos.transform, false);
+            var index = Random.Range(0, fruitPrefabs.Length);
+            var go = Instantiate(fruitPrefabs[index]);
+            go.transform.SetParent(bornPos, false);
             go.transform.localScale = new Vector3(0.8f, 0.8f, 0);
             // Setting the world position after parenting puts every fruit exactly on bornPos.
             go.transform.position = bornPos.position;

@@ -139,9 +139,9 @@ public class JigsawPuzzle_Bottle : MonoBehaviour
                     // Decorations are placed, and a batch counted, only when accordingPos lies
                     // within the bowl's half radius plus 0.9 horizontally; otherwise items stay
                     // where SetParent left them.
-                    if (accordingPos.transform.position.x <= bowl.transform.position.x + bowl.GetComponent<CircleCollider2D>().radius / 2 + 0.9)
+                    if (accordingPos.position.x <= bowl.transform.position.x + bowl.GetComponent<CircleCollider2D>().radius / 2 + 0.9)
                     {
-                        if (accordingPos.transform.position.x >= bowl.transform.position.x - bowl.GetComponent<CircleCollider2D>().radius / 2 - 0.9)
+                        if (accordingPos.position.x >= bowl.transform.position.x - bowl.GetComponent<CircleCollider2D>().radius / 2 - 0.9)
                         {
                             float x = Random.Range(accordingPos.position.x - 0.5f, accordingPos.position.x + 0.5f);
                             float y = Random.Range(yRangeMin, yRangeMax);

@@ -69,7 +69,7 @@ public class Manager : MonoBehaviour {
 			sushi[sushiIndex].GetComponent<PolygonCollider2D>().enabled = false;
 			sushi[sushiIndex].GetComponent<UnityArmatureComponent>().sortingOrder = 3;
 			curDistance = (sushi[sushiIndex].transform.position - box[sushiIndex].transform.position).magnitude;
-			// Scale blends toward 1 as the sushi nears the box: at half the distance, 0.5 +
+			// Scale shrinks from 1 toward 0.3 as the sushi nears the box: at half the distance, 0.5 +
 			// 0.5*0.3 = 0.65; at the box it ends at 0.3.
 			scale = curDistance / distance;
 			scale = scale + (1-scale)*0.3f;

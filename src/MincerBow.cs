@@ -67,7 +67,7 @@ public class MincerBow : MonoBehaviour {
 
         if(Input.GetMouseButtonUp(0))
         {
-            transform.position = (Vector3)originPos;
+            transform.position = originPos;
             Idle();
         }
     }

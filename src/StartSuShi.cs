@@ -74,26 +74,26 @@ public class StartSuShi : MonoBehaviour
 			}
 		}
 		lastIndex = custumerIndex;
-		GameObject newDish = Instantiate(animationOfCustumers[custumerIndex]);
-		GameObject newObj = newDish.GetComponent<CustumerAnimation>().animation.gameObject;
+		GameObject newCustumer = Instantiate(animationOfCustumers[custumerIndex]);
+		GameObject newObj = newCustumer.GetComponent<CustumerAnimation>().animation.gameObject;
 
 		int sign = Random.Range(0,2);
 		if(sign == 0){
-			newDish.transform.localScale = new Vector3(1f, 1f, 1f);
+			newCustumer.transform.localScale = new Vector3(1f, 1f, 1f);
 		}
 		if(sign == 1){
-			newDish.transform.localScale = new Vector3(-1f, 1f, 1f);
+			newCustumer.transform.localScale = new Vector3(-1f, 1f, 1f);
 		}
 		// Only customers spawned on the right raise the sort order, so each new right-side walker
 		// draws above the previous one; layer grows by one per such spawn.
-		if(newDish.GetComponent<Transform>().localScale.x>0){
-			newDish.transform.SetParent(rightBornPos,false);
-			newDish.transform.position = rightBornPos.position;
+		if(newCustumer.transform.localScale.x>0){
+			newCustumer.transform.SetParent(rightBornPos,false);
+			newCustumer.transform.position = rightBornPos.position;
 			newObj.GetComponent<UnityArmatureComponent>().sortingOrder = layer+1;
 			layer = newObj.GetComponent<UnityArmatureComponent>().sortingOrder;
 		}else{
-			newDish.transform.SetParent(leftBornPos,false);
-			newDish.transform.position = leftBornPos.position;
+			newCustumer.transform.SetParent(leftBornPos,false);
+			newCustumer.transform.position = leftBornPos.position;
 		}
 	}
 }
