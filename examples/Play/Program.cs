@@ -22,7 +22,7 @@ static class Program
         return Obj(name, parent.transform.position.x, parent.transform.position.y, parent).AddComponent<UnityArmatureComponent>();
     }
 
-    static void Camera()
+    static void MainCamera()
     {
         GameObject cam = Obj("Main Camera", 0, 0);
         cam.tag = "MainCamera";
@@ -62,7 +62,7 @@ static class Program
 
     static void Title()
     {
-        Camera();
+        MainCamera();
         StartSuShi title = Obj("StartSuShi", 0, 0).AddComponent<StartSuShi>();
         title.animationOfCustumers = new[] { Customer("小狗"), Customer("小猴") };
         title.leftBornPos = Obj("LeftBorn", -12, -3).transform;
@@ -76,7 +76,7 @@ static class Program
 
     static void Restaurant()
     {
-        Camera();
+        MainCamera();
         GameObject.Find("Main Camera").AddComponent<ResturantCamera>().maxX = 40;
         ResturantData data = Obj("ResturantData", 0, 0).AddComponent<ResturantData>();
         data.prefDog = Role("小狗");

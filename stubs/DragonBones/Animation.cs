@@ -9,7 +9,7 @@ namespace DragonBones
     public class Animation
     {
         /// <summary>
-        /// Host side: seconds per animation name, for every armature (tests clear it themselves).
+        /// Host side: seconds per animation name, for every armature (Host.Reset clears it).
         /// </summary>
         public static readonly Dictionary<string, float> durations = new Dictionary<string, float>();
 

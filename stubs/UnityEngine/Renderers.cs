@@ -18,7 +18,7 @@ namespace UnityEngine
         public Vector2 pivot;
         public float pixelsPerUnit = 100f;
 
-        /// <summary>The sprite's size in world units, at 100 pixels a unit, centred on its pivot.</summary>
+        /// <summary>The sprite's box in world units, at pixelsPerUnit pixels a unit, placed so that its pivot is at the origin.</summary>
         public Bounds bounds
         {
             get
@@ -104,9 +104,8 @@ namespace UnityEngine
         public AudioClip clip;
         public bool loop;
         public bool isPlaying { get; private set; }
-        public readonly List<AudioClip> played = new List<AudioClip>();
-        public void Play() { isPlaying = clip != null; if (clip != null) played.Add(clip); }
+        public void Play() { isPlaying = clip != null; }
         public void Stop() { isPlaying = false; }
-        public void PlayOneShot(AudioClip c) { if (c != null) played.Add(c); }
+        public void PlayOneShot(AudioClip c) { }
     }
 }

@@ -40,7 +40,7 @@ public abstract class GameTest
 
     protected static Sprite NewSprite(int width = 100, int height = 100)
     {
-        return UnityEngine.Sprite.Create(new Texture2D(width, height), new Rect(0, 0, width, height), new Vector2(0.5f, 0.5f));
+        return Sprite.Create(new Texture2D(width, height), new Rect(0, 0, width, height), new Vector2(0.5f, 0.5f));
     }
 
     protected static SpriteRenderer SpriteOn(GameObject go, int width = 100, int height = 100)

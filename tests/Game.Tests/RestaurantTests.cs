@@ -455,7 +455,7 @@ public class RestaurantTests : GameTest
         });
         GameObject menuObj = Obj("Menu");
         pages = Enumerable.Range(0, 3).Select(i => Obj("DishPage" + i, 0, 0, menuObj)).ToArray();
-        dishes = DishNames.Select((n, i) => Dish(n, pages[i / 2])).ToArray();
+        dishes = DishNames.Select((n, i) => MenuDish(n, pages[i / 2])).ToArray();
         menu = Add<ResturantMenu>(menuObj, m =>
         {
             m.book = Bone(Obj("Book", 0, 0, menuObj));
@@ -500,7 +500,7 @@ public class RestaurantTests : GameTest
         return prefab;
     }
 
-    static ResturantDish Dish(string dishName, GameObject page)
+    static ResturantDish MenuDish(string dishName, GameObject page)
     {
         GameObject flow = Obj("Flow" + dishName);
         GameObject[] icons = Objs("Icon", 3);

@@ -589,7 +589,7 @@ public class CutFoodTests : GameTest
     }
 }
 
-/// <summary>What these stage tests share: the ordered dish, the stage timer, a held stroke of the pointer.</summary>
+/// <summary>What these stage tests share: the stage timer and a held stroke of the pointer.</summary>
 static class StageScene
 {
     /// <summary>The stage's timer, on the main camera.</summary>
